@@ -330,13 +330,14 @@ namespace JALDERO.Aspose
                             foreach (var column in LstImportColumnConfig)//创建Dataset
                             {
                                 ImportColumnConfig config = column as ImportColumnConfig;
-                                // Only cells whose header equals a configured FieldName are
-                                // copied; other table columns stay DBNull.
-                                if (config.FieldName == item.FieldName)
+                                // Cells whose header equals a configured FieldCNName are copied
+                                // into that config's FieldName column; other table columns stay
+                                // DBNull.
+                                if (config.FieldCNName == item.FieldCNName)
                                 {
                                     string value = sheet.SampleData[i][item.Index] == null ? string.Empty : sheet.SampleData[i][item.Index].ToString();
 
-                                    list[item.FieldName] = value;
+                                    list[config.FieldName] = value;
                                 }
                             }
 
@@ -410,9 +411,9 @@ namespace JALDERO.Aspose
                 {
                     Cells cells = item.Cells;
                     DataTable table = new DataTable();
-                    // Needs at least two columns as well as two rows, so a single-column sheet
-                    // yields an empty unnamed table that is then skipped.
-                    if (cells.MaxDataRow > 0 && cells.MaxDataColumn > 0)
+                    // Needs a header row, a data row and at least one column, so a header-only or
+                    // empty sheet yields an empty unnamed table that is then skipped.
+                    if (cells.MaxDataRow > 0 && cells.MaxDataColumn >= 0)
                     {
                         // The last argument makes row 0 the column names; the counts are MaxData*
                         // + 1 because those values are zero-based.
@@ -640,7 +641,7 @@ namespace JALDERO.Aspose
         /// <summary>
         /// 文件中缺少的列
         /// </summary>
-        private List<String> ColumnConfigErrorList
+        public List<String> ColumnConfigErrorList
         {
             set { columnConfigErrorList = value; }
             get { return columnConfigErrorList; }
@@ -648,7 +649,7 @@ namespace JALDERO.Aspose
         /// <summary>
         /// 数据验证有对应
         /// </summary>
-        private List<String> ValidateErrorList
+        public List<String> ValidateErrorList
         {
             set { validateErrorList = value; }
             get { return validateErrorList; }

@@ -19,7 +19,7 @@ namespace Aspose.Cells
                 if (cellsRow == null) { continue; }
                 foreach (ICell cell in cellsRow.Cells)
                 {
-                    if (new Cell(cell).Value == null) { continue; }
+                    if (new Cell(cell).Type == CellType.Blank) { continue; }
                     maxDataRow = Math.Max(maxDataRow, row);
                     maxDataColumn = Math.Max(maxDataColumn, cell.ColumnIndex);
                 }
@@ -127,7 +127,7 @@ namespace Aspose.Cells
             }
         }
 
-        private CellType Type
+        internal CellType Type
         {
             get
             {

@@ -10,8 +10,8 @@ namespace JALDERO.Aspose
 
     /// <summary>
     /// Reads one workbook, checks its sheets against LstImportColumnConfig and converts them to
-    /// DataTables. Error lists, CollIndexStore and sheets are kept on the instance, so each import
-    /// call adds to what earlier calls left.
+    /// DataTables. Error lists and sheets are kept on the instance, so each import call adds to
+    /// what earlier calls left; CollIndexStore keeps the last read of each sheet.
     /// </summary>
     public   class ImportCell
     {
@@ -201,9 +201,8 @@ namespace JALDERO.Aspose
                     //列序列和列名称
 
                     Dictionary<string, int> dic = new Dictionary<string, int>();
-                  // Keyed by sheet name; a second read on the same instance adds a name already
-                  // present and Add throws.
-                  CollIndexStore.Add(item.Name, dic);
+                  // Keyed by sheet name; a second read on the same instance replaces the entry.
+                  CollIndexStore[item.Name] = dic;
                
                 
                 Cells cells = item.Cells;
@@ -516,7 +515,7 @@ namespace JALDERO.Aspose
             {
                 Cells cells = sheet.Cells;
 
-                table.TableName = sheet.Name.ToLower();
+                table.TableName = tableName;
                 Dictionary<string, int> dic = new Dictionary<string, int>();
 
                 if (cells.MaxDataRow >= 1)
@@ -574,10 +573,10 @@ namespace JALDERO.Aspose
                 {
                     string extension = Path.GetExtension(filePath);
                     // The stream is closed when this block ends, after Open has read the workbook.
-                    using (FileStream fstream = new FileStream(filePath, FileMode.Open))
+                    using (FileStream fstream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
-                        // Only .xls and .xlsx are opened; other extensions return an empty
-                        // workbook.
+                        // Only .xls and .xlsx are opened; other extensions record an error and
+                        // return an empty workbook.
                         switch (extension.ToUpper())
                         {
                             case ".XLS":
@@ -591,7 +590,7 @@ namespace JALDERO.Aspose
                                 break;
 
                             default:
-
+                                ValidateErrorList.Add("上传文件格式不正确！");
                                 break;
                         }
                     }

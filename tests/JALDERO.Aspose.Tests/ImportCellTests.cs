@@ -57,7 +57,10 @@ namespace JALDERO.Aspose.Tests
         [Fact]
         public void ImportToTable_copies_a_named_sheet_into_the_configured_fields()
         {
-            DataTable table = Import(Write("staff.xls", ("Other", new[] { Header }), Staff)).ImportToTable("STAFF");
+            ImportCell import = Import(Write("staff.xls", ("Other", new[] { Header }), Staff));
+            Assert.Equal("other", import.ImportToTable("Other").TableName);
+
+            DataTable table = import.ImportToTable("STAFF");
 
             Assert.Equal("staff", table.TableName);
             Assert.Equal(new[] { "1|张三", "2|李四" }, Rows(table));
@@ -96,9 +99,9 @@ namespace JALDERO.Aspose.Tests
             }
             ImportCell import = new ImportCell("");
 
-            foreach (DataTable table in new[] { import.GetSheetDataToDataTable(wk.Worksheets[0]), import.GetSheetDataToDataTable(wk.Worksheets[0], "t") })
+            foreach ((DataTable table, string name) in new[] { (import.GetSheetDataToDataTable(wk.Worksheets[0]), "staff"), (import.GetSheetDataToDataTable(wk.Worksheets[0], "Team"), "Team") })
             {
-                Assert.Equal("staff", table.TableName);
+                Assert.Equal(name, table.TableName);
                 Assert.Equal("姓名", table.Columns[1].ColumnName);
                 Assert.Equal(new[] { "1|张三", "2|李四" }, Rows(table));
             }

@@ -238,7 +238,7 @@ namespace JALDERO.Aspose
                         ObservableCollection<object> rowdata = new ObservableCollection<object>();
                         for (int col = 0; col <= cells.MaxDataColumn; col++)
                         {
-                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value; ;
+                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value;
                             rowdata.Add(value);
                         }
                         sheet.SampleData.Add(rowdata);
@@ -306,9 +306,8 @@ namespace JALDERO.Aspose
                 // Lower-cased, so sheets whose names differ only in case share a table name.
                 table.TableName = sheet.SheetName.ToLower();
 
-                foreach (ImportColumnConfig column in LstImportColumnConfig)//创建Dataset
+                foreach (ImportColumnConfig config in LstImportColumnConfig)//创建Dataset
                 {
-                    ImportColumnConfig config = column as ImportColumnConfig;
                     DataColumn koColumn = new DataColumn();
 
                     // DataTable columns use the configured FieldName, while validation matched on
@@ -326,9 +325,8 @@ namespace JALDERO.Aspose
                         //对每行数据进行填充
                         foreach (var item in sheet.FieldEntitys)
                         {
-                            foreach (var column in LstImportColumnConfig)//创建Dataset
+                            foreach (ImportColumnConfig config in LstImportColumnConfig)//创建Dataset
                             {
-                                ImportColumnConfig config = column as ImportColumnConfig;
                                 // Cells whose header equals a configured FieldCNName are copied
                                 // into that config's FieldName column; other table columns stay
                                 // DBNull.
@@ -483,7 +481,7 @@ namespace JALDERO.Aspose
                         DataRow list = table.NewRow();
                         for (int col = 0; col <= cells.MaxDataColumn; col++)
                         {
-                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value; ;
+                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value;
                             list[col] = value;
                         }
 
@@ -539,7 +537,7 @@ namespace JALDERO.Aspose
                         DataRow list = table.NewRow();
                         for (int col = 0; col <= cells.MaxDataColumn; col++)
                         {
-                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value; ;
+                            object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value;
                             list[col] = value;
                         }
 
@@ -586,7 +584,7 @@ namespace JALDERO.Aspose
                                 break;
 
                             case ".XLSX":
-                                wk.Open(fstream, global::Aspose.Cells.FileFormatType.Xlsx);
+                                wk.Open(fstream, FileFormatType.Xlsx);
                                 break;
 
                             default:

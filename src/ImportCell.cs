@@ -97,16 +97,15 @@ namespace JALDERO.Aspose
             {
                 CnNames.Add(item.FieldCNName);
             }
-            string msg; string colName;
-            foreach (string item in CnNames)
+            string msg;
+            foreach (string colName in CnNames)
             {
               
 
-                colName = item;
                 // Match is exact on the trimmed header text, so case or inner spacing differences
                 // count as missing.
-                var filedEntry = sheet.FieldEntitys.FirstOrDefault(a => a.FieldCNName == colName);
-                if (filedEntry == null)
+                var fieldEntry = sheet.FieldEntitys.FirstOrDefault(a => a.FieldCNName == colName);
+                if (fieldEntry == null)
                 {
                     msg = string.Format("{0}:缺少{1}列!", sheet.SheetName, colName);
                     ColumnConfigErrorList.Add(msg);
@@ -308,12 +307,12 @@ namespace JALDERO.Aspose
 
                 foreach (ImportColumnConfig config in LstImportColumnConfig)//创建Dataset
                 {
-                    DataColumn koColumn = new DataColumn();
+                    DataColumn dataColumn = new DataColumn();
 
                     // DataTable columns use the configured FieldName, while validation matched on
                     // FieldCNName.
-                    koColumn.ColumnName = config.FieldName;
-                    table.Columns.Add(koColumn);
+                    dataColumn.ColumnName = config.FieldName;
+                    table.Columns.Add(dataColumn);
                 }
 
                 if (sheet.SampleData != null)
@@ -321,7 +320,7 @@ namespace JALDERO.Aspose
                     int datacount = sheet.SampleData.Count;
                     for (int i = 0; i < datacount; i++)//行循环
                     {
-                        DataRow list = table.NewRow();
+                        DataRow dataRow = table.NewRow();
                         //对每行数据进行填充
                         foreach (var item in sheet.FieldEntitys)
                         {
@@ -334,14 +333,14 @@ namespace JALDERO.Aspose
                                 {
                                     string value = sheet.SampleData[i][item.Index] == null ? string.Empty : sheet.SampleData[i][item.Index].ToString();
 
-                                    list[config.FieldName] = value;
+                                    dataRow[config.FieldName] = value;
                                 }
                             }
 
 
 
                         }
-                        table.Rows.Add(list);
+                        table.Rows.Add(dataRow);
                     }
 
                 }
@@ -462,13 +461,13 @@ namespace JALDERO.Aspose
                 {
                     for (int i = 0; i <= cells.MaxDataColumn; i++)
                     {
-                        DataColumn koColumn = new DataColumn();
+                        DataColumn dataColumn = new DataColumn();
                         // DataTable column names are unique regardless of case, so repeated or
                         // blank-after-trim headers can make Add throw.
-                        string a = cells[0, i].StringValue.Trim();
-                        koColumn.ColumnName = a;
-                        table.Columns.Add(koColumn);
-                        dic[a] = i;
+                        string columnName = cells[0, i].StringValue.Trim();
+                        dataColumn.ColumnName = columnName;
+                        table.Columns.Add(dataColumn);
+                        dic[columnName] = i;
                     }
 
                 }
@@ -478,14 +477,14 @@ namespace JALDERO.Aspose
                     for (int row = 0; row < cells.MaxDataRow; row++)
                     {
                         //读取每行的数据
-                        DataRow list = table.NewRow();
+                        DataRow dataRow = table.NewRow();
                         for (int col = 0; col <= cells.MaxDataColumn; col++)
                         {
                             object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value;
-                            list[col] = value;
+                            dataRow[col] = value;
                         }
 
-                        table.Rows.Add(list);
+                        table.Rows.Add(dataRow);
                     }
 
                 }
@@ -520,11 +519,11 @@ namespace JALDERO.Aspose
                 {
                     for (int i = 0; i <= cells.MaxDataColumn; i++)
                     {
-                        DataColumn koColumn = new DataColumn();
-                        string a = cells[0, i].StringValue.Trim();
-                        koColumn.ColumnName = a;
-                        table.Columns.Add(koColumn);
-                        dic[a] = i;
+                        DataColumn dataColumn = new DataColumn();
+                        string columnName = cells[0, i].StringValue.Trim();
+                        dataColumn.ColumnName = columnName;
+                        table.Columns.Add(dataColumn);
+                        dic[columnName] = i;
                     }
 
                 }
@@ -534,14 +533,14 @@ namespace JALDERO.Aspose
                     for (int row = 0; row < cells.MaxDataRow; row++)
                     {
                         //读取每行的数据
-                        DataRow list = table.NewRow();
+                        DataRow dataRow = table.NewRow();
                         for (int col = 0; col <= cells.MaxDataColumn; col++)
                         {
                             object value = cells[row + 1, col].Value == null ? "" : cells[row + 1, col].Value;
-                            list[col] = value;
+                            dataRow[col] = value;
                         }
 
-                        table.Rows.Add(list);
+                        table.Rows.Add(dataRow);
                     }
 
                 }
